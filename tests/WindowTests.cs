@@ -75,7 +75,26 @@ public sealed class WindowTests
 	/// </summary>
 	private static Control Box(Form window, int row)
 	{
-		return At(window, 310, 102 + (row - 1) * 80);
+		return At(window, 310, Row(row) + 2);
+	}
+
+	private static void Click(Form window, int left, int top)
+	{
+		((Button)At(window, left, top)).PerformClick();
+	}
+
+	/// <summary>
+	/// The top of setting row 1 to 8, where its buttons sit: "--" at 202, "-" at 250, "+" at 500,
+	/// "++" at 530; "Alle" and " MW " at 200, "Nach" and "MWHS" at 500.
+	/// </summary>
+	private static int Row(int row)
+	{
+		return 100 + (row - 1) * 80;
+	}
+
+	private static string[] Saved()
+	{
+		return File.ReadAllLines(Path.Combine(folder, "VDSGL38.txt"));
 	}
 
 	[Fact]
@@ -89,5 +108,88 @@ public sealed class WindowTests
 			Assert.Equal("", At(window, 650, 188).Text);
 			Assert.Equal("VDSGL38 Infrarot Programmer", window.Text);
 		});
+	}
+
+	[Fact]
+	public void StepButtonsChangeByOneAndTen()
+	{
+		Run(settings, window =>
+		{
+			Click(window, 500, Row(1));
+			Click(window, 530, Row(2));
+			Click(window, 250, Row(6));
+			Click(window, 202, Row(7));
+			Assert.Equal(new[] { "31", "190", "59", "110" }, new[] { 1, 2, 6, 7 }.Select(row => Box(window, row).Text));
+		});
+	}
+
+	[Fact]
+	public void StepsStopAtTheirBounds()
+	{
+		Run(new[] { "999", "0", "99", "Zyklisch", "MiWa", "10", "990", "90" }, window =>
+		{
+			Click(window, 500, Row(1));
+			Click(window, 250, Row(2));
+			Click(window, 500, Row(3));
+			Click(window, 202, Row(6));
+			Click(window, 530, Row(7));
+			Click(window, 530, Row(8));
+			Assert.Equal(new[] { "999", "0", "99", "10", "990", "90" }, new[] { 1, 2, 3, 6, 7, 8 }.Select(row => Box(window, row).Text));
+		});
+	}
+
+	[Fact]
+	public void ModeButtonsSetRows4And5()
+	{
+		Run(settings, window =>
+		{
+			Click(window, 500, Row(4));
+			Click(window, 500, Row(5));
+			Assert.Equal("Folgend", Box(window, 4).Text);
+			Assert.Equal("V1+V2", Box(window, 5).Text);
+			Click(window, 200, Row(4));
+			Click(window, 200, Row(5));
+			Assert.Equal("Zyklisch", Box(window, 4).Text);
+			Assert.Equal("MiWa", Box(window, 5).Text);
+		});
+	}
+
+	[Fact]
+	public void UnknownModeTextIsReplacedOnAnyClick()
+	{
+		Run(new[] { "30", "180", "24", "zyklisch", "", "60", "120", "5" }, window =>
+		{
+			Click(window, 202, Row(8));
+			Assert.Equal("Zyklisch", Box(window, 4).Text);
+			Assert.Equal("MiWa", Box(window, 5).Text);
+		});
+	}
+
+	[Fact]
+	public void SpeichernRoundsCutsAndWrites()
+	{
+		Run(settings, window =>
+		{
+			Box(window, 1).Text = "12.6";
+			Box(window, 2).Text = "1234";
+			Box(window, 3).Text = "123";
+			Box(window, 6).Text = "";
+			Click(window, 650, 450);
+		});
+		Assert.Equal(new[] { "13", "123", "12", "Zyklisch", "MiWa", "0", "120", "5" }, Saved());
+	}
+
+	[Fact]
+	public void SpeichernUndEndeSavesAndEnds()
+	{
+		Form closed = null;
+		Run(settings, window =>
+		{
+			Click(window, 500, Row(1));
+			Click(window, 650, 550);
+			closed = window;
+		});
+		Assert.True(closed.IsDisposed);
+		Assert.Equal("31", Saved()[0]);
 	}
 }
