@@ -233,6 +233,8 @@ internal sealed class _SmallBasicProgram
 
 	private static Primitive x;
 
+	private static Primitive empfangen;
+
 	internal static void _Main()
 	{
 		Microsoft.SmallBasic.Library.Internal.SmallBasicApplication.BeginProgram();
@@ -782,8 +784,14 @@ internal sealed class _SmallBasicProgram
 		}
 	}
 
+	/// <summary>
+	/// Shows under the "Gesendet" line what the port has received, in place of the one before.
+	/// </summary>
 	internal static void rxanzeige()
 	{
+		Shapes.Remove(empfangen);
+		empfangen = Shapes.AddText("Empfangen: " + LDCommPort.RXAll());
+		Shapes.Move(empfangen, 200, 750);
 	}
 
 	/// <summary>

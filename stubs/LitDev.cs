@@ -2,7 +2,9 @@
 // that src/_SmallBasicProgram.cs calls. These machines have no serial port and no device, and Mono's
 // SerialPort cannot open a pseudo-terminal, so LDCommPort works on files: a port is a file in the folder
 // that the environment variable COMPORT_DIR names (no ports when it is unset). OpenPort opens that file
-// ("FAILED" when there is none; the baud rate means nothing to a file), and TXString appends to it.
+// ("FAILED" when there is none; the baud rate means nothing to a file), TXString appends to it, and
+// RXAll gives what it holds beyond what has been read since the port was opened: the file stands for
+// the line, so what a device writes to it shows up, and so does the echo of what was sent.
 using System;
 using System.IO;
 using System.Linq;
@@ -22,6 +24,8 @@ namespace LitDev
 	public static class LDCommPort
 	{
 		private static string openPort;
+
+		private static int read;
 
 		private static Encoding encoding = Encoding.ASCII;
 
@@ -50,6 +54,7 @@ namespace LitDev
 		{
 			string folder = Environment.GetEnvironmentVariable("COMPORT_DIR");
 			openPort = folder != null && System.IO.File.Exists(Path.Combine(folder, port.ToString())) ? Path.Combine(folder, port.ToString()) : null;
+			read = 0;
 			return openPort != null ? "SUCCESS" : "FAILED";
 		}
 
@@ -69,5 +74,19 @@ namespace LitDev
 			}
 		}
 
+		/// <summary>
+		/// What the open port has received and not yet been read; "" when none is open.
+		/// </summary>
+		public static Primitive RXAll()
+		{
+			if (openPort == null)
+			{
+				return "";
+			}
+			byte[] data = System.IO.File.ReadAllBytes(openPort);
+			string received = encoding.GetString(data, read, data.Length - read);
+			read = data.Length;
+			return received;
+		}
 	}
 }

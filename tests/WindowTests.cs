@@ -192,4 +192,51 @@ public sealed class WindowTests
 		Assert.True(closed.IsDisposed);
 		Assert.Equal("31", Saved()[0]);
 	}
+
+	private static string Port(string name)
+	{
+		return File.ReadAllText(Path.Combine(ports, name));
+	}
+
+	[Fact]
+	public void StarChoosesPortAndSavesIt()
+	{
+		Run(settings, window =>
+		{
+			Click(window, 820, 146);
+			Assert.Equal("COM4", At(window, 750, 83).Text);
+		});
+		Assert.Equal("COM4", File.ReadAllLines(Path.Combine(folder, "Config.txt"))[0]);
+	}
+
+	[Fact]
+	public void SendenSendsLineToPortChosenBeforeAndShowsWhatCameBack()
+	{
+		Run(settings, window => Click(window, 820, 146));
+		Run(settings, window =>
+		{
+			Click(window, 650, 500);
+			Assert.Equal("030,180,24,0,0,060,120,05", Port("COM4"));
+			Assert.Equal("", Port("COM3"));
+			Assert.Equal("Empfangen: 030,180,24,0,0,060,120,05", At(window, 200, 750).Text);
+			Click(window, 530, Row(8));
+			Click(window, 650, 500);
+			Assert.Equal("Gesendet: 030,180,24,0,0,060,120,15", At(window, 200, 720).Text);
+		});
+	}
+
+	[Fact]
+	public void SendenWithNoPortOrAGoneOneWritesNothing()
+	{
+		Run(settings, window =>
+		{
+			Click(window, 650, 500);
+			Click(window, 820, 106);
+			File.Delete(Path.Combine(ports, "COM3"));
+			Click(window, 650, 500);
+			Assert.Equal("Gesendet: 030,180,24,0,0,060,120,05", At(window, 200, 720).Text);
+		});
+		Assert.Equal(new[] { "COM4" }, Directory.GetFiles(ports).Select(Path.GetFileName));
+		Assert.Equal("", Port("COM4"));
+	}
 }
