@@ -53,7 +53,8 @@ namespace LitDev
 		public static Primitive OpenPort(Primitive port, Primitive baudRate)
 		{
 			string folder = Environment.GetEnvironmentVariable("COMPORT_DIR");
-			openPort = folder != null && System.IO.File.Exists(Path.Combine(folder, port.ToString())) ? Path.Combine(folder, port.ToString()) : null;
+			string file = folder != null ? Path.Combine(folder, port.ToString()) : null;
+			openPort = System.IO.File.Exists(file) ? file : null;
 			read = 0;
 			return openPort != null ? "SUCCESS" : "FAILED";
 		}
