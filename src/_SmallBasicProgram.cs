@@ -270,10 +270,10 @@ internal sealed class _SmallBasicProgram
 			c += 1;
 		}
 		port = LDCommPort.AvailablePorts();
+		comport = File.ReadLine(configname, 1);
 		status = LDCommPort.OpenPort(comport, 600);
 		LDCommPort.SetEncoding("ASCII");
 		gesamtlänge = Text.GetLength(port);
-		comport = File.ReadLine(configname, 1);
 		comport1 = Controls.AddTextBox(650, Primitive.GetArrayValue(pos, 1));
 		comport2 = Controls.AddTextBox(650, Primitive.GetArrayValue(pos, 2));
 		comport3 = Controls.AddTextBox(650, Primitive.GetArrayValue(pos, 3));
@@ -390,19 +390,19 @@ internal sealed class _SmallBasicProgram
 		textu6 = Controls.GetTextBoxText(textbox6);
 		textu7 = Controls.GetTextBoxText(textbox7);
 		textu8 = Controls.GetTextBoxText(textbox8);
-		// Rounded first, then cut to 3 characters. For example, 12.6 becomes "13", and 1234
-		// becomes "123", not 999.
-		text1 = Text.GetSubText(Math.Round(textu1), 1, 3);
-		text2 = Text.GetSubText(Math.Round(textu2), 1, 3);
+		// Rounded first, raised to 0 if below it, then cut to 3 characters. For example, 12.6
+		// becomes "13", -5 becomes "0", and 1234 becomes "123", not 999.
+		text1 = Text.GetSubText(Math.Max(0, Math.Round(textu1)), 1, 3);
+		text2 = Text.GetSubText(Math.Max(0, Math.Round(textu2)), 1, 3);
 		// Fields 3 and 8 keep only 2 characters. For example, 123 becomes "12".
-		text3 = Text.GetSubText(Math.Round(textu3), 1, 2);
+		text3 = Text.GetSubText(Math.Max(0, Math.Round(textu3)), 1, 2);
 		// The mode fields stay as text. taster resets them if they hold anything other than the
 		// two allowed words.
 		text4 = textu4;
 		text5 = textu5;
-		text6 = Text.GetSubText(Math.Round(textu6), 1, 3);
-		text7 = Text.GetSubText(Math.Round(textu7), 1, 3);
-		text8 = Text.GetSubText(Math.Round(textu8), 1, 2);
+		text6 = Text.GetSubText(Math.Max(0, Math.Round(textu6)), 1, 3);
+		text7 = Text.GetSubText(Math.Max(0, Math.Round(textu7)), 1, 3);
+		text8 = Text.GetSubText(Math.Max(0, Math.Round(textu8)), 1, 2);
 	}
 
 	/// <summary>

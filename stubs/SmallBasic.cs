@@ -527,6 +527,11 @@ namespace Microsoft.SmallBasic.Library
 
 	public static class Math
 	{
+		public static Primitive Max(Primitive number1, Primitive number2)
+		{
+			return new Primitive(System.Math.Max(number1.Number, number2.Number));
+		}
+
 		public static Primitive Round(Primitive number)
 		{
 			return new Primitive(decimal.Round(number.Number, MidpointRounding.AwayFromZero));
