@@ -59,7 +59,7 @@ namespace Microsoft.SmallBasic.Library
 
 		public static implicit operator Primitive(int number)
 		{
-			return new Primitive((decimal)number);
+			return new Primitive(number);
 		}
 
 		public static implicit operator Primitive(double number)
